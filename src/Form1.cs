@@ -127,13 +127,13 @@ namespace dravalio.schoolmaster.hf_save_danchuk
 
             List<string> columns = new List<string>();
             OleDbConnection conn = sqlConn6;
-            DataTable tables = conn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables,
-              new object[] { null, null, null, "TABLE" });
-            // Restricting the type to "TABLE" lists user tables only. ItemArray[2] is TABLE_NAME
+            DataTable tables = conn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns,
+              new object[] { null, null, "dan", null });
+            // Restricting the table to "dan" lists its columns only. ItemArray[3] is COLUMN_NAME
             // in the OLE DB schema rowset.
             for (int i = 0; i < tables.Rows.Count; i++)
             {
-                string nm = tables.Rows[i].ItemArray[2].ToString();
+                string nm = tables.Rows[i].ItemArray[3].ToString();
                 if (!nm.Contains("TMPCLP"))
                 {
                     columns.Add(nm);
@@ -170,6 +170,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 yess.Add(rd6.GetInt32(0));
                 dayss.Add(rd6[1].ToString());
             }
+            rd6.Close();
 
 
             sql6 = "Select mdno, md, mdlong, chasi, y0, sno From dan order by mdno, y0, sno";
@@ -191,9 +192,9 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 {
                     // A row joins only when its mdno is the entry right after the previous row's
                     // mdno in yess, with the same chasi and y0. A previous mdno absent from yess
-                    // gives 0 here, so only yess[0] can follow it. An empty yess joins nothing.
+                    // gives 0 here and joins nothing, nor does an empty yess.
                     int newnumno = yess.IndexOf(old1) + 1;
-                    if (yess.Count > newnumno && newnumno > -1)
+                    if (yess.Count > newnumno && newnumno > 0)
                     {
                         if (num1 == yess[newnumno] && oldsub == rd6[3].ToString() && yeart == rd6[4].ToString())
                         {

@@ -8,7 +8,7 @@ namespace System.Data.OleDb
 {
     public static class OleDbSchemaGuid
     {
-        public static readonly Guid Tables = new Guid("c8b52229-5cf3-11ce-ade5-00aa0044773d");
+        public static readonly Guid Columns = new Guid("c8b52214-5cf3-11ce-ade5-00aa0044773d");
     }
 
     public class OleDbConnection
@@ -30,10 +30,10 @@ namespace System.Data.OleDb
 
         public void Close() { conn.Close(); }
 
-        // Only the Tables rowset is asked for: TABLE_NAME is ItemArray[2], and the type "TABLE" lists user tables.
+        // Only the Columns rowset is asked for: COLUMN_NAME is ItemArray[3], and the restrictions name the table.
         public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
         {
-            return conn.GetSchema("Tables", Array.ConvertAll(restrictions, r => (string)r));
+            return conn.GetSchema("Columns", Array.ConvertAll(restrictions, r => (string)r));
         }
     }
 
