@@ -81,16 +81,15 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             rd6.Close();
             //////////////////////////1학년 기준 2//////////////
             string ayywhere = "";
-            string yearssee = yearr;
-            if (yearssee != "0")
+            if (yearr != "0")
             {
                 // This is the grade filter; for example, yearr "3" gives "y3 = '1'".
-                ayywhere = "y" + yearssee + " = '1'";
+                ayywhere = "y" + yearr + " = '1'";
             }
 
             //행사의 년도만 이용
             List<string> yeokss = new List<string>(30);
-            if (yearssee == "0")
+            if (yearr == "0")
             {
                 sql6 = "Select y0 From dan order by mdno, y0, sno";
             }
@@ -126,8 +125,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             cmd6.ExecuteNonQuery();
 
             List<string> columns = new List<string>();
-            OleDbConnection conn = sqlConn6;
-            DataTable tables = conn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns,
+            DataTable tables = sqlConn6.GetOleDbSchemaTable(OleDbSchemaGuid.Columns,
               new object[] { null, null, "dan", null });
             // Restricting the table to "dan" lists its columns only. ItemArray[3] is COLUMN_NAME
             // in the OLE DB schema rowset.
@@ -200,9 +198,9 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                         {
                             //mdlong 동일 여부
                             string a1 = oldlong1.Split('~')[0].Trim().Replace("(", "").Replace(")", "");
-                            string[] b1 = a1.Split(' '); ;
+                            string[] b1 = a1.Split(' ');
                             string c1 = rd6[2].ToString();
-                            string[] d1 = c1.Split(' '); ;
+                            string[] d1 = c1.Split(' ');
                             if (b1.Length == 3)
                             {
                                 oldlong1 = b1[0] + " " + b1[1] + "(" + b1[2][0] + ") ~ " + d1[0] + " " + d1[1] + "(" + d1[2][0] + ")";
@@ -279,7 +277,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             rd6.Close();
 
 
-            if (yearssee == "0")
+            if (yearr == "0")
             {
                 sql6 = "Select mdno, md, mdlong, chasi, y0, num From dan order by mdno, y0, sno";
             }
@@ -354,7 +352,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
 
             int firstpagenum = 1680;
             int additionalpagenum = 1678;
-            if (yearssee != "0") additionalpagenum = 1678;
+            if (yearr != "0") additionalpagenum = 1678;
 
             int realpaperlength = 67646;
 
@@ -389,7 +387,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             // written.
             int rownum = 2;
             string dirr = ".\\prt_db\\dan\\sisucheck_pfdb_";
-            if (yearssee != "0")
+            if (yearr != "0")
             {
                 dirr = ".\\prt_db\\dan\\sisucheck_pfdb_y_";
                 rownum = 3;
@@ -407,9 +405,9 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             stb.Append(g.get_fromfile(dirr + "1pre"));
             stb.Append(table);
             stb.Replace("レ행사운영계획", "단축-연장수업일 운영 계획");
-            if (yearssee != "0")
+            if (yearr != "0")
             {
-                stb.Replace("レ학년", yearssee + "학년 ");
+                stb.Replace("レ학년", yearr + "학년 ");
             }
 
             string frontstring = inicls.IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont");
@@ -470,7 +468,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                         stbr.Replace("h2", "◯");
                     }
 
-                    if (yearssee == "0")
+                    if (yearr == "0")
                     {
                         // Each grade digit found in y0 marks its column. The second loop then
                         // blanks the markers that are left, so it must run after the first.
@@ -522,7 +520,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 if (yeokss[i].Contains("6")) hapd[5]++;
             }
 
-            if (yearssee == "0")
+            if (yearr == "0")
             {
                 string hapi = "※단축-연장수업일 합계: ▣1학년: " + hapd[0] + "일, ▣2학년: " + hapd[1] + "일, ▣3학년: " + hapd[2] + "일, ▣4학년: " + hapd[3] + "일, ▣5학년: " + hapd[4] + "일, ▣6학년: " + hapd[5] + "일";
                 stbr.Replace("レ알림1", hapi);
@@ -583,7 +581,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
 
             //run
 
-            Process proc = System.Diagnostics.Process.Start(".\\hwp\\단축증감수업일운영계획.hwp");
+            Process.Start(".\\hwp\\단축증감수업일운영계획.hwp");
         }
 
         /// <summary>
