@@ -54,7 +54,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             List<int> num = new List<int>(30);
             int count = 0;
             List<string> startday = new List<string>(30);
-            List<string> enddat = new List<string>(30);
+            List<string> chasis = new List<string>(30);
             List<string> ylongday = new List<string>(30);
             List<string> amm = new List<string>(30);
             List<int> mdm = new List<int>(30);
@@ -125,13 +125,13 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             cmd6.ExecuteNonQuery();
 
             List<string> columns = new List<string>();
-            DataTable tables = sqlConn6.GetOleDbSchemaTable(OleDbSchemaGuid.Columns,
+            DataTable schema = sqlConn6.GetOleDbSchemaTable(OleDbSchemaGuid.Columns,
               new object[] { null, null, "dan", null });
             // Restricting the table to "dan" lists its columns only. ItemArray[3] is COLUMN_NAME
             // in the OLE DB schema rowset.
-            for (int i = 0; i < tables.Rows.Count; i++)
+            for (int i = 0; i < schema.Rows.Count; i++)
             {
-                string nm = tables.Rows[i].ItemArray[3].ToString();
+                string nm = schema.Rows[i].ItemArray[3].ToString();
                 if (!nm.Contains("TMPCLP"))
                 {
                     columns.Add(nm);
@@ -215,26 +215,25 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                             //end mdlong 리포트
 
                             //id 변경 때문에
-                            string iddd = "";
+                            string anchornum = "";
                             sql6 = "Select num From dan where sno = " + snoo1;
                             cmd6 = new OleDbCommand(sql6, sqlConn6);
                             OleDbDataReader rd66 = cmd6.ExecuteReader();
                             while (rd66.Read())
                             {
-                                iddd = rd66[0].ToString();
+                                anchornum = rd66[0].ToString();
                             }
                             rd66.Close();
 
                             // num counts the days held by the anchor row. Empty means one day, so
                             // the first join writes 2 and the next writes 3.
-                            if (iddd == "")
+                            if (anchornum == "")
                             {
-                                iddd = "2";
+                                anchornum = "2";
                             }
                             else
                             {
-                                int numm1 = int.Parse(iddd) + 1;
-                                iddd = numm1.ToString();
+                                anchornum = (int.Parse(anchornum) + 1).ToString();
                             }
 
                             // OLE DB parameters are positional, so the AddWithValue calls must
@@ -242,7 +241,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                             sql6 = "update dan set mdlong = ?, num = ? where sno = " + snoo1;
                             cmd6 = new OleDbCommand(sql6, sqlConn6);
                             cmd6.Parameters.AddWithValue("@mdlong", oldlong1);
-                            cmd6.Parameters.AddWithValue("@num", iddd);
+                            cmd6.Parameters.AddWithValue("@num", anchornum);
                             cmd6.ExecuteNonQuery();
 
                             // This row's day now lies inside the anchor's range, so the row is
@@ -290,9 +289,9 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             rd6 = cmd6.ExecuteReader();
             while (rd6.Read())
             {
-                string mdiclock = rd6[2].ToString();
+                string mdlong = rd6[2].ToString();
 
-                startday.Add(mdiclock);
+                startday.Add(mdlong);
 
                 //print data
                 count++;
@@ -301,12 +300,12 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 // size; for example, mdlong A, A, B gives 2 and 1.
                 if (tempd != "レ")
                 {
-                    if (mdiclock != tempd)
+                    if (mdlong != tempd)
                     {
                         num.Add(numl);
 
                         numl = 1;
-                        tempd = mdiclock;
+                        tempd = mdlong;
                     }
                     else
                     {
@@ -315,7 +314,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 }
                 else
                 {
-                    tempd = mdiclock;
+                    tempd = mdlong;
                     numl = 1;
                 }
                 amm.Add(rd6[1].ToString());
@@ -329,7 +328,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 {
                     mddd.Add("(" + rd6[5].ToString() + "일)");
                 }
-                enddat.Add(rd6[3].ToString());
+                chasis.Add(rd6[3].ToString());
                 mdm.Add(int.Parse(rd6[0].ToString()));
                 ylongday.Add(rd6[4].ToString());
                 //end print
@@ -350,17 +349,17 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 return;
             }
 
-            int firstpagenum = 1680;
-            int additionalpagenum = 1678;
-            if (yearr != "0") additionalpagenum = 1678;
+            int needrowheight = 1680;
+            int haprowheight = 1678;
+            if (yearr != "0") haprowheight = 1678;
 
             int realpaperlength = 67646;
 
             // With count 10: need 16800, deal 65968, remain below 0, so one page, and 65968 / 10 =
             // 6596 is capped to 2000. With count 40: remain 1232, so two pages, and 133614 / 40 =
             // 3340 is left uncapped.
-            int needtotalnum = count * firstpagenum;
-            int deal = realpaperlength - additionalpagenum;
+            int needtotalnum = count * needrowheight;
+            int deal = realpaperlength - haprowheight;
             int remain = needtotalnum - deal;
             int addpaper = 1;
 
@@ -377,11 +376,11 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             int ttot = deal;
             if (addpaper > 1) ttot += (addpaper - 1) * realpaperlength;
 
-            int onepersonnum1 = ttot / count;
+            int rowheight = ttot / count;
 
-            if (onepersonnum1 > 2000 && addpaper == 1) onepersonnum1 = 2000;
+            if (rowheight > 2000 && addpaper == 1) rowheight = 2000;
 
-            string limityy = onepersonnum1.ToString();
+            string rowheighttext = rowheight.ToString();
 
             // Grade-mode templates start numbering one row later. rownum is the table row being
             // written.
@@ -410,17 +409,17 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                 stb.Replace("レ학년", yearr + "학년 ");
             }
 
-            string frontstring = inicls.IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont");
-            string[] aa1 = frontstring.Split('ロ');
+            string gfont = inicls.IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont");
+            string[] gfontfields = gfont.Split('ロ');
             // gfont must hold at least seven fields separated by 'ロ', and they are used out of
             // order.
-            stb.Replace("レ폰트1", aa1[4]);
-            stb.Replace("レ폰트2", aa1[0]);
-            stb.Replace("レ폰트3", aa1[3]);
-            stb.Replace("レ폰트4", aa1[1]);
-            stb.Replace("レ폰트5", aa1[2]);
-            stb.Replace("レ배경색1", aa1[5]);
-            stb.Replace("レ배경색2", aa1[6]);
+            stb.Replace("レ폰트1", gfontfields[4]);
+            stb.Replace("レ폰트2", gfontfields[0]);
+            stb.Replace("レ폰트3", gfontfields[3]);
+            stb.Replace("レ폰트4", gfontfields[1]);
+            stb.Replace("レ폰트5", gfontfields[2]);
+            stb.Replace("レ배경색1", gfontfields[5]);
+            stb.Replace("レ배경색2", gfontfields[6]);
 
             StringBuilder stbr = new StringBuilder(10000);
 
@@ -453,7 +452,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                     // stbr holds only the current row, because it is cleared after each append, so
                     // these replacements never touch earlier rows.
                     stbr.Replace("요", mddd[indee]);
-                    stbr.Replace("차", enddat[indee]);
+                    stbr.Replace("차", chasis[indee]);
 
                     // An mdno below amonth is marked in column h1, otherwise in h2. With amonth
                     // 100, mdno 95 goes to h1 and 120 goes to h2.
@@ -472,25 +471,25 @@ namespace dravalio.schoolmaster.hf_save_danchuk
                     {
                         // Each grade digit found in y0 marks its column. The second loop then
                         // blanks the markers that are left, so it must run after the first.
-                        string[] numm1 = { "1", "2", "3", "4", "5", "6" };
-                        string gggg = ylongday[indee];
-                        for (int z = 0; z < numm1.Length; z++)
+                        string[] grades = { "1", "2", "3", "4", "5", "6" };
+                        string y0 = ylongday[indee];
+                        for (int z = 0; z < grades.Length; z++)
                         {
-                            if (gggg.Contains(numm1[z]))
+                            if (y0.Contains(grades[z]))
                             {
-                                stbr.Replace("y" + numm1[z], "◯");
+                                stbr.Replace("y" + grades[z], "◯");
                             }
                         }
-                        for (int z = 0; z < numm1.Length; z++)
+                        for (int z = 0; z < grades.Length; z++)
                         {
-                            stbr.Replace("y" + numm1[z], "");
+                            stbr.Replace("y" + grades[z], "");
                         }
                     }
 
                     stbr.Replace("템1", "");
                     stbr.Replace("달1", g.get_text(startday[indee]));
 
-                    stbr.Replace("レ높", limityy);
+                    stbr.Replace("レ높", rowheighttext);
                     stbr.Replace("レ로에", rownum.ToString());
                     if (j == 0)
                     {
@@ -561,7 +560,7 @@ namespace dravalio.schoolmaster.hf_save_danchuk
             }
 
             // The summary row takes its own height instead of the per-row height.
-            stbr.Replace("レ높", additionalpagenum.ToString());
+            stbr.Replace("レ높", haprowheight.ToString());
             stbr.Replace("レ로에", rownum.ToString());
 
             stb.Append(stbr);
